@@ -28,6 +28,7 @@ public class EnemyBulletScript : MonoBehaviour {
 	void OnTriggerEnter(Collider other){
 		if(other.tag == "Player"){
 			Instantiate(PlayerHitEffect, other.transform.position , other.transform.rotation);
+			PlayerController.instance.health -= damageValue;
 			Destroy(gameObject);
 		}
 

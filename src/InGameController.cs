@@ -111,6 +111,12 @@ public class InGameController : MonoBehaviour {
             Invoke("LevelComplete", 2f);
             isGameOver = true;
         }
+
+        if (!isGameOver && PlayerController.instance.health <= 0)
+        {
+            Invoke("LevelFail", 2f);
+            isGameOver = true;
+        }
     }
 
     public void Attack()

@@ -1,0 +1,7 @@
+// Stand-in for Unity Ads (not rebuilt): no ad network is reached here, so no ad is ever ready.
+namespace UnityEngine.Advertisements {
+	public static class Advertisement {
+		public static bool IsReady() { return false; }
+		public static void Show() { Debug.Log("Unity Ads: show"); }
+	}
+}
