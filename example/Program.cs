@@ -9,7 +9,8 @@ SceneManager.LoadScene("Level1");
 var manager = new GameObject("GameManager");
 manager.AddComponent<GameManager>();
 manager.AddComponent<GoogleMobileAdsDemoScript>();
-Make<SoundManager>("SoundManager").screamSound = GameObject.Find("SoundManager").AddComponent<AudioSource>();
+var sound = Make<SoundManager>("SoundManager");
+sound.screamSound = sound.gameObject.AddComponent<AudioSource>();
 
 var players = new GameObject[2];
 for (int i = 0; i < players.Length; i++) {
@@ -65,6 +66,7 @@ Console.WriteLine("Attack!");
 game.Attack();
 Run(2);
 Console.WriteLine($"People ran: {runner.name} at {runner.transform.position}, {walker.name} at {walker.transform.position}");
+// The enemies fire now: a shot lives 1 to 2 s.
 var shot = Bullet("StraightShot", false);
 Bullet("ParachuteShot", true);
 Run(0.1f);
