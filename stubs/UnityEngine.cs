@@ -25,7 +25,7 @@ namespace UnityEngine {
 		}
 		public static void DontDestroyOnLoad(Object obj) { Host.Root(obj).kept = true; }
 		public static Object FindObjectOfType(Type type) {
-			return Host.objects.Where(g => g.activeSelf).SelectMany(g => g.comps).FirstOrDefault(type.IsInstanceOfType);
+			return Host.Live().FirstOrDefault(type.IsInstanceOfType);
 		}
 		// Copies the original's components and their field values onto a new active object.
 		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) {
@@ -98,14 +98,14 @@ namespace UnityEngine {
 			if (!awoken) { awoken = true; Call("Awake"); }
 			Call("OnEnable");
 		}
+		MethodInfo Method(string name) { return GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
 		internal void Call(string method, params object[] args) {
-			var m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			var m = Method(method);
 			if (m != null) m.Invoke(this, m.GetParameters().Length == 0 ? null : args);
 		}
 		public void Invoke(string methodName, float time) { Host.Later(this, time, () => Call(methodName)); }
 		public void StartCoroutine(string methodName) {
-			var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			Host.Resume(this, (IEnumerator)m.Invoke(this, null));
+			Host.Resume(this, (IEnumerator)Method(methodName).Invoke(this, null));
 		}
 	}
 
@@ -125,7 +125,7 @@ namespace UnityEngine {
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			frame++;
-			var live = objects.Where(g => g.activeSelf).SelectMany(g => g.comps).OfType<MonoBehaviour>().ToList();
+			var live = Live().OfType<MonoBehaviour>().ToList();
 			foreach (var b in live.Where(b => b && b.enabled && b.gameObject.activeSelf && !b.started)) {
 				b.started = true;
 				b.Call("Start");
@@ -133,9 +133,11 @@ namespace UnityEngine {
 			foreach (var b in live.Where(b => b && b.enabled && b.gameObject.activeSelf)) b.Call("Update");
 			foreach (var j in jobs.ToList())
 				if (j.due <= Time.time && j.frame < frame && jobs.Remove(j)) j.act();
-			foreach (var r in objects.Where(g => g.activeSelf).SelectMany(g => g.comps).OfType<Rigidbody>().ToList())
+			foreach (var r in Live().OfType<Rigidbody>().ToList())
 				r.transform.position += r.velocity * deltaTime;
 		}
+		// The components of the active objects.
+		internal static IEnumerable<Component> Live() { return objects.Where(g => g.activeSelf).SelectMany(g => g.comps); }
 		internal static void Later(MonoBehaviour owner, float t, Action act) {
 			jobs.Add(new Job { owner = owner, due = Time.time + t, frame = frame, act = act });
 		}
