@@ -87,8 +87,8 @@ public class GameManager : MonoBehaviour {
 			Debug.Log("Sorry you dont have enough coins");
 			// Slides the not-enough-coins panel in and out again. The second move starts at 2.4 s,
 			// after the first ends at 2.2 s.
-			iTween.MoveTo(UpgradeHandler.instance.NEC,iTween.Hash("y",95, "islocal", false,"easeType", "isInOutExpo","delay",0.2f, "time", 2));
-			iTween.MoveTo(UpgradeHandler.instance.NEC,iTween.Hash("y", 1300, "islocal", false,"easeType", "isInOutExpo","delay",2.4f, "time", 2));
+			iTween.MoveTo(UpgradeHandler.instance.NEC,iTween.Hash("y",95, "islocal", false,"easeType", "easeInOutExpo","delay",0.2f, "time", 2));
+			iTween.MoveTo(UpgradeHandler.instance.NEC,iTween.Hash("y", 1300, "islocal", false,"easeType", "easeInOutExpo","delay",2.4f, "time", 2));
 		}
 	}
 	
