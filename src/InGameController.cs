@@ -65,9 +65,9 @@ public class InGameController : MonoBehaviour {
 
     }
 
-    public void OnClick(string _str)
+    public void OnClick(string button)
     {
-        switch (_str)
+        switch (button)
         {
             case "HOME":
                 {
