@@ -97,10 +97,10 @@ public class InGameController : MonoBehaviour {
 
         // Health is taken as 0 to 100 and mapped to a 0 to 1 fill.
         healthBar.fillAmount = PlayerController.instance.health / 100f;
-        CarText.text = (CarCount).ToString() + "/" + CarCountTotal;
-        PersonText.text = (PersonCount).ToString() + "/" + PersonCountTotal;
-        BusText.text = (BusCount).ToString() + "/" + BusCountTotal;
-        PoliceText.text = (PoliceCount).ToString() + "/" + PoliceCountTotal;
+        CarText.text = CarCount + "/" + CarCountTotal;
+        PersonText.text = PersonCount + "/" + PersonCountTotal;
+        BusText.text = BusCount + "/" + BusCountTotal;
+        PoliceText.text = PoliceCount + "/" + PoliceCountTotal;
 
         // Checked every frame, so isGameOver must be set here to fire LevelComplete once; targets
         // of 0 count as met at once.
