@@ -112,7 +112,7 @@ public class GameManager : MonoBehaviour {
 	private void SetInitialValueToPlayerPref()
 	{
 		// Five slots, with only slot 0 unlocked.
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < GameEnums.iTotalTrainsAvalaiable; i++) {
 			if (i == 0)
 				PLAYERS.Add ("1");
 			else
