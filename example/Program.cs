@@ -1,5 +1,5 @@
-// The start: does the host's part that Unity and a level scene would do. It builds the scene's
-// objects in code, runs frames with Host.Step, delivers contacts and clicks, and prints the HUD.
+// Does what Unity and a level scene would do: it builds the scene's objects in code, runs frames
+// with Host.Step, delivers contacts and clicks, and prints the HUD.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (not rebuilt): no ad network is reached here, so no ad is ever ready.
+// Stand-in for Unity Ads: no ad network is reached here, so no ad is ever ready.
 namespace UnityEngine.Advertisements {
 	public static class Advertisement {
 		public static bool IsReady() { return false; }

@@ -1,5 +1,5 @@
-// Stand-in for the game's Google Mobile Ads banner and interstitial script (not rebuilt): no
-// network; each call logs what it would do, and the interstitials shown are counted.
+// Stand-in for the game's Google Mobile Ads banner and interstitial script: no network;
+// each call logs what it would do, and the interstitials shown are counted.
 using GoogleMobileAds.Api;
 using UnityEngine;
 

@@ -114,7 +114,7 @@ namespace UnityEngine {
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	// The host's part: one frame of Unity's player loop.
+	// Runs frames as Unity's player loop would.
 	public static class Host {
 		class Job { public MonoBehaviour owner; public float due; public int frame; public Action act; }
 		internal static List<GameObject> objects = new List<GameObject>();
